@@ -21,10 +21,10 @@ public class logix
         ACC = 1
     }
     /// <summary>
-    /// Milliseconds applied to every tag this class creates; the default of 0 gives each operation
-    /// a zero timeout.
+    /// Milliseconds applied to every tag this class creates; 5000 unless the caller sets another,
+    /// since a zero timeout is refused.
     /// </summary>
-    public int Timeout { get; set; }
+    public int Timeout { get; set; } = 5000;
 
     public bool[] readBinary(string tagName)
     {
@@ -279,8 +279,8 @@ public class logix
     }
 
     /// <summary>
-    /// Returns the tag's integer value divided by 1000, treating the stored value as milliseconds
-    /// and reporting whole seconds.
+    /// Returns the timer's PRE or ACC member divided by 1000, treating the stored value as
+    /// milliseconds and reporting whole seconds.
     /// </summary>
     public int readTimer(string tagName, dataTimer data)
     {
@@ -289,7 +289,7 @@ public class logix
         // Crear el objeto Tag para el programa
         using (Tag<DintPlcMapper, int> tag = new Tag<DintPlcMapper, int>()
         {
-            Name = tagName,
+            Name = tagName + (data == dataTimer.ACC ? ".ACC" : ".PRE"),
             Gateway = LogixKeys.__ip__,
             Path = LogixKeys.__path__,
             PlcType = PlcType.ControlLogix,
@@ -308,8 +308,7 @@ public class logix
                 // Leer el valor del Tag
                 int value = tag.Value;
 
-                // PRE and ACC are converted the same way, and data only chooses the branch; which
-                // timer member is read depends entirely on tagName.
+                // PRE and ACC are converted the same way; data chooses the timer member read.
                 switch (data)
                 {
                     case dataTimer.PRE:

@@ -69,6 +69,11 @@ public class LogixTests
         Assert.True(plc.writeSingleInteger("Count", -123456));
 
         Assert.Equal(-123456, plc.readSingleInteger("Count"));
+
+        // Sin fijar Timeout
+        logix fresh = new logix();
+        Assert.True(fresh.writeSingleInteger("Count", 7));
+        Assert.Equal(7, fresh.readSingleInteger("Count"));
     }
 
     [Fact]
@@ -77,9 +82,9 @@ public class LogixTests
         plc.writeSingleInteger("Oven.PRE", 2500);
         plc.writeSingleInteger("Oven.ACC", 999);
 
-        Assert.Equal(2, plc.readTimer("Oven.PRE", logix.dataTimer.PRE));
-        Assert.Equal(0, plc.readTimer("Oven.ACC", logix.dataTimer.ACC));
-        Assert.Equal(0, plc.readTimer("Oven.PRE", (logix.dataTimer)2));
+        Assert.Equal(2, plc.readTimer("Oven", logix.dataTimer.PRE));
+        Assert.Equal(0, plc.readTimer("Oven", logix.dataTimer.ACC));
+        Assert.Equal(0, plc.readTimer("Oven", (logix.dataTimer)2));
     }
 
     [Fact]

@@ -91,6 +91,8 @@ public sealed class Tag<M, T> : IDisposable where M : IPlcMapper<T>, new()
     {
         if (string.IsNullOrEmpty(Name) || string.IsNullOrEmpty(Gateway) || string.IsNullOrEmpty(Path))
             throw new InvalidOperationException("Name, Gateway and Path must be set");
+        if (Timeout <= TimeSpan.Zero)
+            throw new ArgumentOutOfRangeException(nameof(Timeout), "Timeout must be greater than 0");
         Match element = Regex.Match(Name, @"^(.+)\[(\d+)\]$");
         return element.Success
             ? ((Gateway, Path, element.Groups[1].Value), int.Parse(element.Groups[2].Value))
