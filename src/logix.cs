@@ -46,9 +46,7 @@ public class logix
                 tag.Initialize();
 
                 // Leer el valor booleano del Tag
-                bool[] value = tag.Value;
-
-                return value;
+                return tag.Value;
             }
             catch
             {
@@ -199,9 +197,7 @@ public class logix
                 tag.Initialize();
 
                 // Leer el valor del Tag
-                int[] value = tag.Value;
-
-                return value;
+                return tag.Value;
             }
             catch
             {
@@ -236,9 +232,7 @@ public class logix
                 tag.Initialize();
 
                 // Leer el valor del Tag
-                int value = tag.Value;
-
-                return value;
+                return tag.Value;
             }
             catch
             {
