@@ -278,7 +278,7 @@ public class logix
     /// </summary>
     public int readTimer(string tagName, dataTimer data)
     {
-        int _data;
+        int seconds;
 
         // Crear el objeto Tag para el programa
         using (Tag<DintPlcMapper, int> tag = new Tag<DintPlcMapper, int>()
@@ -308,18 +308,18 @@ public class logix
                     case dataTimer.PRE:
                             // Integer division truncates toward zero, so a preset of 2500 ms reads
                             // as 2 seconds and anything under 1000 ms reads as 0.
-                            _data = value/1000;
+                            seconds = value/1000;
                         break;
                     case dataTimer.ACC:
-                            _data = value/1000;
+                            seconds = value/1000;
                         break;
                     // Reached only by a dataTimer value cast from an integer outside 0 and 1; the
                     // result is then 0, whatever the tag holds.
-                    default: _data = 0;
+                    default: seconds = 0;
                         break;
                 }
 
-                return _data;
+                return seconds;
             }
             catch
             {
